@@ -30,7 +30,7 @@ namespace Minizzles
 			Bitmap bit = null;
 			try
 			{
-				bit = new Bitmap(path + "\\"+ FileName);
+				bit = new Bitmap(System.IO.Path.Combine(path, FileName));
 			}
 			catch (Exception)
 			{
@@ -46,8 +46,8 @@ namespace Minizzles
 
 		/// <summary>
 		/// Returns a copy shifted horizontally by X pixels with wraparound; positive X moves
-		/// content left. X=10 on width 150 puts source columns 0..9 at 140..149. Source is
-		/// disposed, so the caller must not use it afterwards; Width and Height go unused.
+		/// content left. X=10 on width 150 puts source columns 0..9 at 140..149. Source is left
+		/// as it is; Width and Height go unused.
 		/// </summary>
 		public static Bitmap DragRow(int Width,int Height,int X,Bitmap Source)
 		{
@@ -79,13 +79,11 @@ namespace Minizzles
 				Graphics gx = Graphics.FromImage(BitBuffer);
 				gx.DrawImage(Source,0,0);
 			}
-			// Disposes the caller's bitmap; pass in only an image that is no longer needed.
-			Source.Dispose();
 			return BitBuffer;
 		}
 		/// <summary>
 		/// Vertical counterpart of DragRow; positive Y moves content up with wraparound, and Source
-		/// is disposed in the same way.
+		/// is left as it is in the same way.
 		/// </summary>
 		public static Bitmap DragColumn(int Width,int Height,int Y,Bitmap Source)
 		{
@@ -117,7 +115,6 @@ namespace Minizzles
 				Graphics gx = Graphics.FromImage(BitBuffer);
 				gx.DrawImage(Source,0,0);
 			}
-			Source.Dispose();
 			return BitBuffer;
 		}
 	}
