@@ -26,9 +26,9 @@ namespace Minizzles.Tests
 			OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, X, Y, 0));
 		}
 
-		public void MoveTo(int X, int Y)
+		public void MoveTo(int X, int Y, MouseButtons Button = MouseButtons.Left)
 		{
-			OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, X, Y, 0));
+			OnMouseMove(new MouseEventArgs(Button, 0, X, Y, 0));
 		}
 
 		public void Release(int X, int Y)

@@ -66,6 +66,20 @@ namespace Minizzles.Tests
 		}
 
 		[Fact]
+		public void AMoveWithNoButtonDownLeavesTheNextRowDragWhole()
+		{
+			using (GameForm Game = new GameForm())
+			{
+				Game.Start(WithLine(true, 8, 8, 7, 6, 8));
+				// Mono sends such a move after each release and while the mouse hovers.
+				Game.MoveTo(120, 270, MouseButtons.None);
+				Game.Press(120, 270);
+				Game.MoveTo(150, 270);
+				Assert.Equal(WithLine(true, 8, 8, 8, 7, 6), Game.BoardShown());
+			}
+		}
+
+		[Fact]
 		public void ADragThatLinesUpNothingSpringsBack()
 		{
 			using (GameForm Game = new GameForm())

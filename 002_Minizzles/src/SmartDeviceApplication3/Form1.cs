@@ -824,11 +824,12 @@ namespace SmartDeviceApplication3
 	
 		/// <summary>
 		/// Each move rebuilds the dragged line from the committed board. A shift is therefore
-		/// always measured from the tap point and never adds up across move events.
+		/// always measured from the tap point and never adds up across move events. A move with
+		/// no button down, as a mouse sends while it hovers, is not a drag.
 		/// </summary>
 		private void Form1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			if(InGame)
+			if(InGame && e.Button != MouseButtons.None)
 			{
 				// Starts from an unchanged copy, so only the dragged line differs from
 				// MinicsArray.
