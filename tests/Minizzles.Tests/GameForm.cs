@@ -64,6 +64,14 @@ namespace Minizzles.Tests
 			Pump(100);
 		}
 
+		/// <summary>
+		/// One tick of the game loop, as its timer gives it.
+		/// </summary>
+		public void Tick()
+		{
+			typeof(Form1).GetMethod("GameLoop_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, new object[] { null, EventArgs.Empty });
+		}
+
 		public object Field(string Name)
 		{
 			return typeof(Form1).GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this);

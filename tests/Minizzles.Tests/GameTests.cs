@@ -60,8 +60,27 @@ namespace Minizzles.Tests
 				// The strip follows the finger: the last ball shows at the front.
 				Assert.Equal(WithLine(true, 8, 8, 8, 7, 6), Game.BoardShown());
 				Game.Release(90, 270);
+				// The release shows its points at once: the last digit of the score strip.
+				Assert.Equal(GameForm.Art("Score.jpg"), GameForm.Screen(Game).GetPixel(225, 35));
 				Assert.Equal(WithLine(true, 0, 0, 0, 7, 6), Game.BoardShown());
 				Assert.Equal(3, (int) Game.Field("Score"));
+				// The loop lifts the cleared cells without counting them again.
+				Game.Tick();
+				Assert.Equal(3, (int) Game.Field("Score"));
+			}
+		}
+
+		[Fact]
+		public void TheScoreOfAReleaseWrapsAtEightDigits()
+		{
+			using (GameForm Game = new GameForm())
+			{
+				Game.Start(WithLine(true, 8, 8, 7, 6, 8));
+				Game.SetField("Score", 99999999);
+				Game.Press(60, 270);
+				Game.MoveTo(90, 270);
+				Game.Release(90, 270);
+				Assert.Equal(2, (int) Game.Field("Score"));
 			}
 		}
 
@@ -121,9 +140,8 @@ namespace Minizzles.Tests
 				GameBoard Board = (GameBoard) Game.Field("Game");
 				Board.MinicsArray = GameForm.Board(Colours);
 				Board.TimeMArray = Board.MinicsArray;
-				MethodInfo Tick = typeof(SmartDeviceApplication3.Form1).GetMethod("GameLoop_Tick", BindingFlags.NonPublic | BindingFlags.Instance);
 
-				Tick.Invoke(Game, new object[] { null, System.EventArgs.Empty });
+				Game.Tick();
 				for (int x = 1; x <= 3; x++)
 				{
 					Assert.Equal(new int[] { 0, Colours[x, 0], Colours[x, 1], Colours[x, 2], Colours[x, 4] },
@@ -131,7 +149,7 @@ namespace Minizzles.Tests
 				}
 				Assert.Equal(3, (int) Game.Field("Score"));
 
-				Tick.Invoke(Game, new object[] { null, System.EventArgs.Empty });
+				Game.Tick();
 				foreach (Minic Cell in Board.MinicsArray)
 				{
 					Assert.InRange(Cell.Color, 1, 8);

@@ -63,6 +63,16 @@ namespace Minizzles.Tests
 			string[] Lines = File.ReadAllLines(Table);
 			Assert.Equal(20, Lines.Length);
 			Assert.Equal(new string[] { "First", "42" }, Lines.Take(2));
+
+			// The empty slots come back from the file as empty lines. OK tapped again while the
+			// list shows enters nothing more.
+			using (ScoreForm Top = new ScoreForm(7))
+			{
+				Top.EnterName("Second");
+				Top.EnterName("Second");
+			}
+			Lines = File.ReadAllLines(Table);
+			Assert.Equal(new string[] { "First", "42", "Second", "7", "", "" }, Lines.Take(6));
 		}
 	}
 }

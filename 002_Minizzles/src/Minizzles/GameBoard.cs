@@ -122,6 +122,8 @@ namespace Minizzles
 					{
 						gx.DrawImage(BitColArray[9],new Rectangle(CoordX * 30 + 45,CoordY * 30 + 135 , 30,30),0,0,30,30,GraphicsUnit.Pixel,imAttEyes) ;
 					}
+					imAtt.Dispose();
+					imAttEyes.Dispose();
 				}
 			}
 						
@@ -320,8 +322,9 @@ namespace Minizzles
 			#endregion
 
 			// With two or more matches the centre and the matching sides stay 1 and the corners
-			// are zeroed; with fewer, the whole view is zero, so pairs never mark.
-			if (Count >= 2)
+			// are zeroed; with fewer, the whole view is zero, so pairs never mark. An empty cell
+			// never marks, so cells that a release has cleared are not counted again.
+			if (Count >= 2 && minic.Color != 0)
 			{
 
 				ArrayX[1,1] = 1;

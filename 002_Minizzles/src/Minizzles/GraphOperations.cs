@@ -61,6 +61,7 @@ namespace Minizzles
 				Graphics gx = Graphics.FromImage(BitBuffer);
 				gx.DrawImage(Source,new Rectangle(Source.Width - X,0,X,rect1.Height),rect1.X,rect1.Y,rect1.Width,rect1.Height,GraphicsUnit.Pixel,new ImageAttributes());
 				gx.DrawImage(Source,new Rectangle(0,0,Source.Width - X,rect2.Height),rect2.X,rect2.Y,rect2.Width,rect2.Height,GraphicsUnit.Pixel,new ImageAttributes());
+				gx.Dispose();
 			}
 
 			if (X < 0)
@@ -70,6 +71,7 @@ namespace Minizzles
 				Graphics gx = Graphics.FromImage(BitBuffer);
 				gx.DrawImage(Source,new Rectangle(X * -1,0,Source.Width + X,rect1.Height),rect1.X,rect1.Y,rect1.Width,rect1.Height,GraphicsUnit.Pixel,new ImageAttributes());
 				gx.DrawImage(Source,new Rectangle(0,0,X * -1,rect2.Height),rect2.X,rect2.Y,rect2.Width,rect2.Height,GraphicsUnit.Pixel,new ImageAttributes());
+				gx.Dispose();
 
 
 			}
@@ -78,6 +80,7 @@ namespace Minizzles
 			{
 				Graphics gx = Graphics.FromImage(BitBuffer);
 				gx.DrawImage(Source,0,0);
+				gx.Dispose();
 			}
 			return BitBuffer;
 		}
@@ -97,6 +100,7 @@ namespace Minizzles
 				Graphics gx = Graphics.FromImage(BitBuffer);
 				gx.DrawImage(Source,new Rectangle(0,Source.Height - Y,Source.Width,rect1.Height),rect1.X,rect1.Y,rect1.Width,rect1.Height,GraphicsUnit.Pixel,new ImageAttributes());
 				gx.DrawImage(Source,new Rectangle(0,0,Source.Width,rect2.Height),rect2.X,rect2.Y,rect2.Width,rect2.Height,GraphicsUnit.Pixel,new ImageAttributes());
+				gx.Dispose();
 			}
 
 			if (Y < 0)
@@ -106,6 +110,7 @@ namespace Minizzles
 				Graphics gx = Graphics.FromImage(BitBuffer);
 				gx.DrawImage(Source,new Rectangle(0,Y * -1,Source.Width,rect1.Height),rect1.X,rect1.Y,rect1.Width,rect1.Height,GraphicsUnit.Pixel,new ImageAttributes());
 				gx.DrawImage(Source,new Rectangle(0,0,Source.Width,rect2.Height),rect2.X,rect2.Y,rect2.Width,rect2.Height,GraphicsUnit.Pixel,new ImageAttributes());
+				gx.Dispose();
 
 
 			}
@@ -114,6 +119,7 @@ namespace Minizzles
 			{
 				Graphics gx = Graphics.FromImage(BitBuffer);
 				gx.DrawImage(Source,0,0);
+				gx.Dispose();
 			}
 			return BitBuffer;
 		}

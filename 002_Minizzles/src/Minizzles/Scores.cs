@@ -60,6 +60,7 @@ namespace Minizzles
 				Part = System.Convert.ToInt32(Score.ToString().Substring(ScLength - i,1));
 				gx.DrawImage(ScBmp,new Rectangle(240 - i * 30,0,30,30),this.RectArray[Part].X,this.RectArray[Part].Y,this.RectArray[Part].Width,this.RectArray[Part].Height,GraphicsUnit.Pixel,new System.Drawing.Imaging.ImageAttributes()) ;
 			}
+			gx.Dispose();
 			gxOn.DrawImage(this.ScDisplay,0,20);
 			
 		}
@@ -77,6 +78,7 @@ namespace Minizzles
 				Part = 0;
 				gx.DrawImage(ScBmp,new Rectangle(240 - i * 30,0,30,30),this.RectArray[Part].X,this.RectArray[Part].Y,this.RectArray[Part].Width,this.RectArray[Part].Height,GraphicsUnit.Pixel,new System.Drawing.Imaging.ImageAttributes()) ;
 			}
+			gx.Dispose();
 		}
 
 	}

@@ -28,6 +28,10 @@ namespace Minizzles_v02
 		protected override void Dispose( bool disposing )
 		{
 			
+			if (disposing && Page != null)
+			{
+				Page.Dispose();
+			}
 				base.Dispose( disposing );
 		}
 
@@ -83,6 +87,7 @@ namespace Minizzles_v02
 					this.PageNum = 1;
 				}
 				
+				Page.Dispose();
 				Page = GraphOperations.LoadBitmap("Page" + this.PageNum.ToString() + ".jpg");
 				Graphics g = this.CreateGraphics();
 				g.DrawImage(Page,0,0);

@@ -37,6 +37,13 @@ namespace Minizzles_v02
 
 		protected override void Dispose( bool disposing )
 		{
+			// The bitmaps exist only once the form has loaded.
+			if (disposing && Offbmp != null)
+			{
+				Offbmp.Dispose();
+				ENbmp.Dispose();
+				TSbmp.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 		private System.Windows.Forms.TextBox textBox1;
@@ -93,6 +100,8 @@ namespace Minizzles_v02
 			Font DispFont = textBox1.Font;
 			Brush mBrush = new SolidBrush(Color.Orange);
 			gx.DrawString(this.NewTopScore.ToString(),DispFont,mBrush,92,40);
+			gx.Dispose();
+			mBrush.Dispose();
 			this.Invalidate();
 			// Ten entries of [name, score as text], in file order, highest first.
 			this.TopTenArray = new string[10,2];
@@ -125,7 +134,8 @@ namespace Minizzles_v02
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick(e);
-			if (InOK)
+			// Once the list shows, the name box is hidden and OK enters nothing more.
+			if (InOK && EnterNameBox.Visible)
 			{
 				#region SwitchToTopScoreList
 				PlayerName = EnterNameBox.Text;
@@ -167,6 +177,8 @@ namespace Minizzles_v02
 
 				gx.DrawString(TopTenArray[9,0],DispFont,mBrush,18,238);
 				gx.DrawString(TopTenArray[9,1],DispFont,mBrush,147,238);
+				gx.Dispose();
+				mBrush.Dispose();
 				this.Invalidate();
 
 				#endregion
@@ -208,9 +220,10 @@ namespace Minizzles_v02
 		{
 			for (int i = 0; i <= 9; i ++)
 			{
-				// Convert.ToInt32 returns 0 for a null string, so empty slots are filled first.
+				// Convert.ToInt32 returns 0 for a null string, and an empty slot that was saved
+				// comes back as an empty line, so empty slots are filled first.
 				// Ties go above the existing entry.
-				if (this.NewTopScore >= System.Convert.ToInt32(this.TopTenArray[i,1]))
+				if (this.TopTenArray[i,1] == "" || this.NewTopScore >= System.Convert.ToInt32(this.TopTenArray[i,1]))
 				{
 
 					// Shifts lower ranks down one place; the old 10th entry is dropped.

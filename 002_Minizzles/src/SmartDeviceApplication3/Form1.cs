@@ -297,6 +297,7 @@ namespace SmartDeviceApplication3
 				PixAttr.SetColorKey(LogoArr[LogoFrame].GetPixel(1,1),LogoArr[LogoFrame].GetPixel(1,1));
 				g.DrawImage(Back, new Rectangle(x,y,width,height), x,y,width,height, GraphicsUnit.Pixel, new ImageAttributes());
 				g.DrawImage(LogoArr[LogoFrame], new Rectangle(x,0,width,height), 0,0,width,height,GraphicsUnit.Pixel, PixAttr);
+				PixAttr.Dispose();
 				LogoFrame++;
 			}
 			else 
@@ -306,10 +307,12 @@ namespace SmartDeviceApplication3
 				PixAttr.SetColorKey(LogoArr[LogoFrame].GetPixel(1,1),LogoArr[LogoFrame].GetPixel(1,1));
 				g.DrawImage(Back, new Rectangle(x,y,width,height), x,y,width,height,GraphicsUnit.Pixel, new ImageAttributes());
 				g.DrawImage(LogoArr[LogoFrame], new Rectangle(x,y,width,height), 0,0,width,height,GraphicsUnit.Pixel, PixAttr);
+				PixAttr.Dispose();
 				LogoFrame++;
 			}
 			// Only the top 75 pixels are marked dirty, from x onward and as wide as the frame.
 			AddBadRect(new Rectangle(x,0,width, 75));
+			g.Dispose();
 		}
 
 		/// <summary>
@@ -343,6 +346,7 @@ namespace SmartDeviceApplication3
 					BStart = true;
 					bmp = Graphics.FromImage(Offbmp);
 					bmp.DrawImage(BackP,new Rectangle(50,88,138,39),50,88,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 					AddBadRect(new Rectangle(50,88,138,39));
 				}
 				if(e.X >=56 && e.X <=180 && e.Y>=180 && e.Y <=200)
@@ -350,6 +354,7 @@ namespace SmartDeviceApplication3
 					BHow = true;
 					bmp = Graphics.FromImage(Offbmp);
 					bmp.DrawImage(BackP,new Rectangle(50,166,138,39),50,166,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 					AddBadRect(new Rectangle(50,166,138,39));
 				}	
 				if(e.X >=56 && e.X <=180 && e.Y>=250 && e.Y <=270)
@@ -357,6 +362,7 @@ namespace SmartDeviceApplication3
 					BExit = true;
 					bmp = Graphics.FromImage(Offbmp);
 					bmp.DrawImage(BackP,new Rectangle(50,242,138,39),50,242,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 					AddBadRect(new Rectangle(50,242,138,39));
 				}
 			}
@@ -373,6 +379,7 @@ namespace SmartDeviceApplication3
 					// snapshot instead of redrawing the pieces.
 					bmp = Graphics.FromImage(Rowbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row1.Left,Row1.Top,Row1.Width, Row1.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 				if(e.X > Row2.Left && e.X < Row2.Right && e.Y > Row2.Top && e.Y < Row2.Bottom)
 				{
@@ -380,6 +387,7 @@ namespace SmartDeviceApplication3
 					TapX = e.X;
 					bmp = Graphics.FromImage(Rowbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row2.Left,Row2.Top,Row2.Width, Row2.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 				if(e.X > Row3.Left && e.X < Row3.Right && e.Y > Row3.Top && e.Y < Row3.Bottom)
 				{
@@ -387,6 +395,7 @@ namespace SmartDeviceApplication3
 					TapX = e.X;
 					bmp = Graphics.FromImage(Rowbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row3.Left,Row3.Top,Row3.Width, Row3.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 				if(e.X > Row4.Left && e.X < Row4.Right && e.Y > Row4.Top && e.Y < Row4.Bottom)
 				{
@@ -394,6 +403,7 @@ namespace SmartDeviceApplication3
 					TapX = e.X;
 					bmp = Graphics.FromImage(Rowbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row4.Left,Row4.Top,Row4.Width, Row4.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 				if(e.X > Row5.Left && e.X < Row5.Right && e.Y > Row5.Top && e.Y < Row5.Bottom)
 				{
@@ -401,6 +411,7 @@ namespace SmartDeviceApplication3
 					TapX = e.X;
 					bmp = Graphics.FromImage(Rowbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row5.Left,Row5.Top,Row5.Width, Row5.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 			
 				if(e.X > Column1.Left && e.X < Column1.Right && e.Y > Column1.Top && e.Y < Column1.Bottom)
@@ -409,6 +420,7 @@ namespace SmartDeviceApplication3
 					TapY = e.Y;
 					bmp = Graphics.FromImage(Colbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column1.Left,Column1.Top,Column1.Width, Column1.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 				if(e.X > Column2.Left && e.X < Column2.Right && e.Y > Column2.Top && e.Y < Column2.Bottom)
 				{
@@ -416,6 +428,7 @@ namespace SmartDeviceApplication3
 					TapY = e.Y;
 					bmp = Graphics.FromImage(Colbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column2.Left,Column2.Top,Column2.Width, Column2.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 				if(e.X > Column3.Left && e.X < Column3.Right && e.Y > Column3.Top && e.Y < Column3.Bottom)
 				{
@@ -423,6 +436,7 @@ namespace SmartDeviceApplication3
 					TapY = e.Y;
 					bmp = Graphics.FromImage(Colbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column3.Left,Column3.Top,Column3.Width, Column3.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 				if(e.X > Column4.Left && e.X < Column4.Right && e.Y > Column4.Top && e.Y < Column4.Bottom)
 				{
@@ -430,6 +444,7 @@ namespace SmartDeviceApplication3
 					TapY = e.Y;
 					bmp = Graphics.FromImage(Colbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column4.Left,Column4.Top,Column4.Width, Column4.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 				if(e.X > Column5.Left && e.X < Column5.Right && e.Y > Column5.Top && e.Y < Column5.Bottom)
 				{
@@ -437,6 +452,7 @@ namespace SmartDeviceApplication3
 					TapY = e.Y;
 					bmp = Graphics.FromImage(Colbmp);
 					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column5.Left,Column5.Top,Column5.Width, Column5.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 				}
 	
 				if(e.X > ExitRect.X && e.X < ExitRect.Right && e.Y > ExitRect.Top && e.Y < ExitRect.Bottom)
@@ -477,13 +493,16 @@ namespace SmartDeviceApplication3
 		{
 			if(InGame)
 			{
+				Bitmap OldSpectrum = Spectrum;
 				Spectrum = GraphOperations.DragRow(Spectrum.Width, Spectrum.Height, -2, Spectrum);
+				OldSpectrum.Dispose();
 				Graphics bmp = Graphics.FromImage(Offbmp);
 				// The bar is cleared across its full width first, so a lost life does not leave
 				// its old 30 pixels on screen.
 				bmp.DrawImage(GameBack, new Rectangle(0,70,240,30), 0,70,240,30, GraphicsUnit.Pixel, new ImageAttributes());
 				bmp.DrawImage(Spectrum, new Rectangle(0,70,Lives*30, 30), 0,0, Lives*30, 30, GraphicsUnit.Pixel, new ImageAttributes());
 				AddBadRect(new Rectangle(0,70,Lives*30, 30));
+				bmp.Dispose();
 			}
 			//see DrawNew(Rectangle NewRect)
 			DrawNew(BadRect);
@@ -500,6 +519,7 @@ namespace SmartDeviceApplication3
 				{
 					bmp = Graphics.FromImage(Offbmp);
 					bmp.DrawImage(Back,new Rectangle(50,88,138,39),50,88,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 					AddBadRect(new Rectangle(50,88,138,39));
 					BStart = false;
 				}
@@ -507,6 +527,7 @@ namespace SmartDeviceApplication3
 				{
 					bmp = Graphics.FromImage(Offbmp);
 					bmp.DrawImage(Back,new Rectangle(50,166,138,39),50,166,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 					AddBadRect(new Rectangle(50,166,138,39));
 					BHow = false;
 				}
@@ -514,6 +535,7 @@ namespace SmartDeviceApplication3
 				{
 					bmp = Graphics.FromImage(Offbmp);
 					bmp.DrawImage(Back,new Rectangle(50,242,138,39),50,242,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
 					AddBadRect(new Rectangle(50,242,138,39));
 					BExit = false;
 				}
@@ -580,7 +602,13 @@ namespace SmartDeviceApplication3
 				FirstLoop = true;
 
 				Score += ScoreAdd;
+				// The points of a release wrap and show as those of the game loop do.
+				if(Score >= 100000000)
+					Score -= 100000000;
+				if(ScoreAdd != 0)
+					Scores.Draw(bmp, Score);
 				ScoreAdd = 0;
+				bmp.Dispose();
 			}	
 		}
 	
@@ -601,6 +629,7 @@ namespace SmartDeviceApplication3
 					bmp = Graphics.FromImage(Offbmp);
 					bmp.DrawImage(GameBack,0,0);
 					Game.Draw(bmp);	//Draws the Game Board
+					bmp.Dispose();
 					AddBadRect(new Rectangle(0,0,240,320));
 					InGame = true;
 				}
@@ -639,6 +668,7 @@ namespace SmartDeviceApplication3
 						Scores.Initialize();
 						Scores.Draw(bmp, Score);
 						Game.Draw(bmp);				//Draws the Game Board
+						bmp.Dispose();
 					}
 					// A ninth life wins the game. The 300 just charged is added back before the
 					// top-score dialog.
@@ -659,12 +689,15 @@ namespace SmartDeviceApplication3
 						// maximized again.
 						this.WindowState = FormWindowState.Normal;
 						top.ShowDialog();
+						top.Dispose();
 						this.Show();
 						this.Focus();
 						this.WindowState = FormWindowState.Maximized;
 					
 						this.Invalidate();
 						g.DrawImage(Back, 0,0);
+						g.Dispose();
+						win.Dispose();
 						AddBadRect(new Rectangle(0,0,240,320));
 
 						GameLoop.Enabled = false;
@@ -802,6 +835,10 @@ namespace SmartDeviceApplication3
 						BadRect = new Rectangle(0,0,0,0);
 						b1.Dispose();
 						b2.Dispose();
+						PixAttr.Dispose();
+						g.Dispose();
+						Fon.Dispose();
+						bmp.Dispose();
 					}
 					else							//If there is no stars,
 					{								//end the game
@@ -809,6 +846,7 @@ namespace SmartDeviceApplication3
 						Graphics bmp;
 						bmp = Graphics.FromImage(Offbmp);
 						bmp.DrawImage(Back,0,0);
+						bmp.Dispose();
 						AddBadRect(new Rectangle(0,0,240,320));
 
 						GameLoop.Enabled = false;
@@ -869,7 +907,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2), Row1, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
+					g.DrawImage(Dragged, Row1, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 
 					int distx = 0;
 					// The pixel distance is rounded to whole cells. Math.Round rounds halves to
@@ -919,7 +962,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2), Row2, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
+					g.DrawImage(Dragged, Row2, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 					//actually the same 
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30,0));
@@ -957,7 +1005,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2), Row3, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
+					g.DrawImage(Dragged, Row3, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 					//actually the same
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
@@ -997,7 +1050,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2), Row4, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
+					g.DrawImage(Dragged, Row4, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 					//actually the same
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
@@ -1037,7 +1095,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2), Row5, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
+					g.DrawImage(Dragged, Row5, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 					//actually the same
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
@@ -1081,7 +1144,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2), Column1, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
+					g.DrawImage(Dragged, Column1, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
@@ -1122,7 +1190,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2), Column2, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
+					g.DrawImage(Dragged, Column2, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
@@ -1163,7 +1236,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2), Column3, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
+					g.DrawImage(Dragged, Column3, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
@@ -1205,7 +1283,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2), Column4, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
+					g.DrawImage(Dragged, Column4, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30));
@@ -1246,7 +1329,12 @@ namespace SmartDeviceApplication3
 					Graphics bmp = Graphics.FromImage(bmp2);
 					bmp.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					g.DrawImage(GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2), Column5, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
+					g.DrawImage(Dragged, Column5, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					bmp.Dispose();
+					g.Dispose();
+					bmp2.Dispose();
+					Dragged.Dispose();
 
 					int distx = 0;
 					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
@@ -1347,6 +1435,7 @@ namespace SmartDeviceApplication3
 				ScoreAdd = 0;
 
 				Game.Draw(bmp);
+				bmp.Dispose();
 
 				AddBadRect(new Rectangle(0,0,240,320));
 			}
@@ -1373,6 +1462,7 @@ namespace SmartDeviceApplication3
 				}
 				Graphics bmp = Graphics.FromImage(Offbmp);
 				Game.Draw(bmp);	//Draws the Game Board
+				bmp.Dispose();
 
 				AddBadRect(new Rectangle(0,0,240,320));
 			}
@@ -1412,6 +1502,10 @@ namespace SmartDeviceApplication3
 			bmp.DrawImage(GO, new Rectangle(0,140,GO.Width,GO.Height), 0,0,GO.Width,GO.Height,GraphicsUnit.Pixel, PixAttr);	//Make sure
 			AddBadRect(new Rectangle(0,140,GO.Width,GO.Height));
 			DrawNew(BadRect);
+			bmp.Dispose();
+			PixAttr.Dispose();
+			OneLine.Dispose();
+			GO.Dispose();
 			System.Threading.Thread.Sleep(500);
 		}
 	}
