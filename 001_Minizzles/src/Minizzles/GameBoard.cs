@@ -87,6 +87,8 @@ namespace Minizzles
 					{
 						gx.DrawImage(BitColArray[9],new Rectangle(c*30+45,r*30+135,30,30),0,0,30,30,GraphicsUnit.Pixel,eyesAttr);
 					}
+					imAttr.Dispose();
+					eyesAttr.Dispose();
 				}
 			}
 		}
@@ -148,7 +150,8 @@ namespace Minizzles
 		}
 		/// <summary>
 		/// A cell matches when at least two of its four orthogonal neighbours share its colour;
-		/// then it and those neighbours are marked. Diagonals are never marked.
+		/// then it and those neighbours are marked. Diagonals are never marked. An empty cell
+		/// (colour 0) never matches, so cells that a release has cleared are not counted again.
 		/// </summary>
 		private int[,] CalcArrayX(Minic minic, int CoordX, int CoordY)
 		{
@@ -195,7 +198,7 @@ namespace Minizzles
 				}
 			}
 			catch(Exception){}
-			if(SameColorCount >= 2)
+			if(SameColorCount >= 2 && minic.Color != 0)
 			{
 				SmallArray[1,1] = 1;
 				SmallArray[0,0] = 0;

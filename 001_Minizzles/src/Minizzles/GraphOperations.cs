@@ -53,6 +53,7 @@ namespace Minizzles
 				Graphics gxBuffer = Graphics.FromImage(Buffer);
 				gxBuffer.DrawImage(Source,new Rectangle(Source.Width-X,0,X,ToLeft.Height),ToLeft.X,ToLeft.Y,ToLeft.Width,ToLeft.Height,GraphicsUnit.Pixel,new ImageAttributes());
 				gxBuffer.DrawImage(Source,new Rectangle(0,0,Source.Width-X,ToRight.Height),ToRight.X,ToRight.Y,ToRight.Width,ToRight.Height,GraphicsUnit.Pixel,new ImageAttributes());
+				gxBuffer.Dispose();
 			}
 			if(X<0)
 			{
@@ -62,11 +63,13 @@ namespace Minizzles
 				Graphics gxBuffer = Graphics.FromImage(Buffer);
 				gxBuffer.DrawImage(Source,new Rectangle(X * -1,0,Source.Width+X,ToLeft.Height),ToLeft.X,ToLeft.Y,ToLeft.Width,ToLeft.Height,GraphicsUnit.Pixel,new ImageAttributes());
 				gxBuffer.DrawImage(Source,new Rectangle(0,0,X * -1,ToRight.Height),ToRight.X,ToRight.Y,ToRight.Width,ToRight.Height,GraphicsUnit.Pixel,new ImageAttributes());
+				gxBuffer.Dispose();
 			}
 			if(X == 0)
 			{
 				Graphics gxBuffer = Graphics.FromImage(Buffer);
 				gxBuffer.DrawImage(Source, 0, 0);
+				gxBuffer.Dispose();
 			}
 
 			// Source is disposed here, so the caller must switch to the returned bitmap and not
@@ -91,6 +94,7 @@ namespace Minizzles
 				Graphics gxBuffer = Graphics.FromImage(Buffer);
 				gxBuffer.DrawImage(Source,new Rectangle(0,Source.Height-Y,Source.Width,Down.Height),Down.X,Down.Y,Down.Width,Down.Height,GraphicsUnit.Pixel,new ImageAttributes());
 				gxBuffer.DrawImage(Source,new Rectangle(0,0,Source.Width,Up.Height),Up.X,Up.Y,Up.Width,Up.Height,GraphicsUnit.Pixel,new ImageAttributes());
+				gxBuffer.Dispose();
 			}
 			if(Y<0)
 			{
@@ -100,11 +104,13 @@ namespace Minizzles
 				Graphics gxBuffer = Graphics.FromImage(Buffer);
 				gxBuffer.DrawImage(Source,new Rectangle(0,Y * -1,Source.Width,Down.Height),Down.X,Down.Y,Down.Width,Down.Height,GraphicsUnit.Pixel,new ImageAttributes());
 				gxBuffer.DrawImage(Source,new Rectangle(0,0,Source.Width,Up.Height),Up.X,Up.Y,Up.Width,Up.Height,GraphicsUnit.Pixel,new ImageAttributes());
+				gxBuffer.Dispose();
 			}
 			if(Y == 0)
 			{
 				Graphics gxBuffer = Graphics.FromImage(Buffer);
 				gxBuffer.DrawImage(Source, 0, 0);
+				gxBuffer.Dispose();
 			}
 			// Source is disposed; only the returned bitmap stays usable.
 			Source.Dispose();

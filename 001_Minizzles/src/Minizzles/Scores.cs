@@ -27,6 +27,7 @@ namespace Minizzles
 				IntScoreWid = Convert.ToInt32(Score.ToString().Substring(ScoreWid-xx, 1));
 				gx.DrawImage(ScBmp,new Rectangle(240 - xx*30,0,30,30),RectArray[IntScoreWid].X, RectArray[IntScoreWid].Y, RectArray[IntScoreWid].Width, RectArray[IntScoreWid].Height,GraphicsUnit.Pixel,new ImageAttributes());
 			}
+			gx.Dispose();
 			gxOn.DrawImage(ScDisplay, 0, 20);
 		}
 		/// <summary>
@@ -45,6 +46,7 @@ namespace Minizzles
 				IntScoreWid = 0;
 				gx.DrawImage(ScBmp,new Rectangle(240 - xx*30,0,30,30),RectArray[IntScoreWid].X, RectArray[IntScoreWid].Y, RectArray[IntScoreWid].Width, RectArray[IntScoreWid].Height,GraphicsUnit.Pixel,new ImageAttributes());
 			}
+			gx.Dispose();
 		}
 
 	}

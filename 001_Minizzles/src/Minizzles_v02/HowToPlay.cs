@@ -21,6 +21,10 @@ namespace Minizzles_v02
 		}
 		protected override void Dispose( bool disposing )
 		{
+			if(disposing && Page != null)
+			{
+				Page.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 		#region Windows Form Designer generated code
@@ -65,6 +69,7 @@ namespace Minizzles_v02
 				{
 					PageNum = 1;
 				}
+				Page.Dispose();
 				Page = GraphOperations.LoadBitmap("Page" + PageNum.ToString() +  ".jpg");
 				Graphics gx = this.CreateGraphics();
 				gx.DrawImage(Page, 0, 0);

@@ -34,6 +34,13 @@ namespace Minizzles_v02
 
 		protected override void Dispose(bool disposing)
 		{
+			// The bitmaps exist only once the form has loaded.
+			if(disposing && Offbmp != null)
+			{
+				Offbmp.Dispose();
+				ENbmp.Dispose();
+				TSbmp.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -86,6 +93,8 @@ namespace Minizzles_v02
 			Font f = textBox1.Font;
 			Brush rqFont = new SolidBrush(Color.Orange);
 			gxOn.DrawString(NewTopScore.ToString(),f,rqFont,92,40);
+			gxOn.Dispose();
+			rqFont.Dispose();
 			this.Invalidate();
 			TopTenArray = new string[10,2];
 			TopTenArray.Initialize();
@@ -116,7 +125,8 @@ namespace Minizzles_v02
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick(e);
-			if(InOK)
+			// Once the list shows, the name box is hidden and OK enters nothing more.
+			if(InOK && EnterNameBox.Visible)
 			{
 				PlayerName = EnterNameBox.Text;
 				SortTop10();
@@ -152,6 +162,8 @@ namespace Minizzles_v02
 				gxOn.DrawString(TopTenArray[8,1],f,rqFont,147,218);
 				gxOn.DrawString(TopTenArray[9,0],f,rqFont,18,238);
 				gxOn.DrawString(TopTenArray[9,1],f,rqFont,147,238);
+				gxOn.Dispose();
+				rqFont.Dispose();
 				this.Invalidate();
 			}
 			// Cleared on every click so a stale press cannot confirm later.
@@ -186,13 +198,14 @@ namespace Minizzles_v02
 		/// <summary>
 		/// Inserts at the first slot whose score the new one equals or beats, so ties go above
 		/// older entries. Later rows shift down and the tenth drops off. Convert.ToInt32 turns a
-		/// null entry into 0, so empty slots are taken by any non-negative score.
+		/// null entry into 0, and an empty slot that was saved comes back as an empty line, so
+		/// empty slots are taken by any non-negative score.
 		/// </summary>
 		private void SortTop10()
 		{
 			for(int ii=0 ; ii <= 9 ; ii++)
 			{
-				if (NewTopScore >= Convert.ToInt32(TopTenArray[ii,1]))
+				if (TopTenArray[ii,1] == "" || NewTopScore >= Convert.ToInt32(TopTenArray[ii,1]))
 				{
 					for(int jj=9 ; jj > ii ; jj--)
 					{

@@ -181,6 +181,7 @@ namespace SmartDeviceApplication3
 				// transparent pixels do not show the previous frame.
 				gSettingLogo.DrawImage(Back, new Rectangle(LogoX, LogoY, LogoW, LogoH), LogoX, LogoY, LogoW, LogoH, GraphicsUnit.Pixel, new ImageAttributes());
 				gSettingLogo.DrawImage(LogoArr[LogoFrame], new Rectangle(LogoX, 0, LogoW, LogoH), 0, 0, LogoW, LogoH, GraphicsUnit.Pixel, LogoIA);
+				LogoIA.Dispose();
 
 				LogoFrame++;
 			}
@@ -193,6 +194,7 @@ namespace SmartDeviceApplication3
 
 				gSettingLogo.DrawImage(Back, new Rectangle(LogoX, LogoY, LogoW, LogoH), LogoX, LogoY, LogoW, LogoH, GraphicsUnit.Pixel, new ImageAttributes());
 				gSettingLogo.DrawImage(LogoArr[LogoFrame], new Rectangle(LogoX, LogoY, LogoW, LogoH), 0, 0, LogoW, LogoH, GraphicsUnit.Pixel, LogoIA);
+				LogoIA.Dispose();
 
 				LogoFrame++;
 			}
@@ -200,6 +202,7 @@ namespace SmartDeviceApplication3
             // The marked area is 75 pixels high regardless of the frame height. Taller logo frames
             // would not be copied to the screen in full.
             AddBadRect(new Rectangle(LogoX, 0, LogoW, 75));
+            gSettingLogo.Dispose();
 		}
 
 		/// <summary>
@@ -226,6 +229,7 @@ namespace SmartDeviceApplication3
 
                     Graphics g = Graphics.FromImage(Offbmp);
                     g.DrawImage(BackP, new Rectangle(50, 88, 138, 39), 50, 88, 138, 39, GraphicsUnit.Pixel, new ImageAttributes());
+                    g.Dispose();
                     AddBadRect(new Rectangle(50, 88, 138, 39));
                 }
                 if (e.X >= 56 && e.X <= 180 && e.Y >= 180 && e.Y <= 200)
@@ -234,6 +238,7 @@ namespace SmartDeviceApplication3
 
                     Graphics g = Graphics.FromImage(Offbmp);
                     g.DrawImage(BackP, new Rectangle(50, 166, 138, 39), 50, 166, 138, 39, GraphicsUnit.Pixel, new ImageAttributes());
+                    g.Dispose();
                     AddBadRect(new Rectangle(50, 166, 138, 39));
                 }
                 if (e.X >= 56 && e.X <= 180 && e.Y >= 250 && e.Y <= 270)
@@ -242,6 +247,7 @@ namespace SmartDeviceApplication3
 
                     Graphics g = Graphics.FromImage(Offbmp);
                     g.DrawImage(BackP, new Rectangle(50, 242, 138, 39), 50, 242, 138, 39, GraphicsUnit.Pixel, new ImageAttributes());
+                    g.Dispose();
                     AddBadRect(new Rectangle(50, 242, 138, 39));
                 }
             }
@@ -259,6 +265,7 @@ namespace SmartDeviceApplication3
                     // The current on-screen row is copied into Rowbmp at MouseDown. Later moves
                     // redraw from this snapshot rather than from the changing offscreen bitmap.
                     RowBack.DrawImage(Offbmp, new Rectangle(0, 0, 150, 30), Row1.Left, Row1.Top, Row1.Width, Row1.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    RowBack.Dispose();
                 }
                 if (e.X > Row2.Left && e.X < Row2.Right && e.Y > Row2.Top && e.Y < Row2.Bottom)
                 {
@@ -266,6 +273,7 @@ namespace SmartDeviceApplication3
                     TapX = e.X;
                     Graphics RowBack = Graphics.FromImage(Rowbmp);
                     RowBack.DrawImage(Offbmp, new Rectangle(0, 0, 150, 30), Row2.Left, Row2.Top, Row2.Width, Row2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    RowBack.Dispose();
                 }
                 if (e.X > Row3.Left && e.X < Row3.Right && e.Y > Row3.Top && e.Y < Row3.Bottom)
                 {
@@ -273,6 +281,7 @@ namespace SmartDeviceApplication3
                     TapX = e.X;
                     Graphics RowBack = Graphics.FromImage(Rowbmp);
                     RowBack.DrawImage(Offbmp, new Rectangle(0, 0, 150, 30), Row3.Left, Row3.Top, Row3.Width, Row3.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    RowBack.Dispose();
                 }
                 if (e.X > Row4.Left && e.X < Row4.Right && e.Y > Row4.Top && e.Y < Row4.Bottom)
                 {
@@ -280,6 +289,7 @@ namespace SmartDeviceApplication3
                     TapX = e.X;
                     Graphics RowBack = Graphics.FromImage(Rowbmp);
                     RowBack.DrawImage(Offbmp, new Rectangle(0, 0, 150, 30), Row4.Left, Row4.Top, Row4.Width, Row4.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    RowBack.Dispose();
                 }
                 if (e.X > Row5.Left && e.X < Row5.Right && e.Y > Row5.Top && e.Y < Row5.Bottom)
                 {
@@ -287,6 +297,7 @@ namespace SmartDeviceApplication3
                     TapX = e.X;
                     Graphics RowBack = Graphics.FromImage(Rowbmp);
                     RowBack.DrawImage(Offbmp, new Rectangle(0, 0, 150, 30), Row5.Left, Row5.Top, Row5.Width, Row5.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    RowBack.Dispose();
                 }
                 #endregion
 
@@ -297,6 +308,7 @@ namespace SmartDeviceApplication3
                     TapY = e.Y;
                     Graphics ColBack = Graphics.FromImage(Colbmp);
                     ColBack.DrawImage(Offbmp, new Rectangle(0, 0, 30, 150), Column1.Left, Column1.Top, Column1.Width, Column1.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    ColBack.Dispose();
                 }
                 if (e.X > Column2.Left && e.X < Column2.Right && e.Y > Column2.Top && e.Y < Column2.Bottom)
                 {
@@ -304,6 +316,7 @@ namespace SmartDeviceApplication3
                     TapY = e.Y;
                     Graphics ColBack = Graphics.FromImage(Colbmp);
                     ColBack.DrawImage(Offbmp, new Rectangle(0, 0, 30, 150), Column2.Left, Column2.Top, Column2.Width, Column2.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    ColBack.Dispose();
                 }
                 if (e.X > Column3.Left && e.X < Column3.Right && e.Y > Column3.Top && e.Y < Column3.Bottom)
                 {
@@ -311,6 +324,7 @@ namespace SmartDeviceApplication3
                     TapY = e.Y;
                     Graphics ColBack = Graphics.FromImage(Colbmp);
                     ColBack.DrawImage(Offbmp, new Rectangle(0, 0, 30, 150), Column3.Left, Column3.Top, Column3.Width, Column3.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    ColBack.Dispose();
                 }
                 if (e.X > Column4.Left && e.X < Column4.Right && e.Y > Column4.Top && e.Y < Column4.Bottom)
                 {
@@ -318,6 +332,7 @@ namespace SmartDeviceApplication3
                     TapY = e.Y;
                     Graphics ColBack = Graphics.FromImage(Colbmp);
                     ColBack.DrawImage(Offbmp, new Rectangle(0, 0, 30, 150), Column4.Left, Column4.Top, Column4.Width, Column4.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    ColBack.Dispose();
                 }
                 if (e.X > Column5.Left && e.X < Column5.Right && e.Y > Column5.Top && e.Y < Column5.Bottom)
                 {
@@ -325,6 +340,7 @@ namespace SmartDeviceApplication3
                     TapY = e.Y;
                     Graphics ColBack = Graphics.FromImage(Colbmp);
                     ColBack.DrawImage(Offbmp, new Rectangle(0, 0, 30, 150), Column5.Left, Column5.Top, Column5.Width, Column5.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    ColBack.Dispose();
                 }
                 #endregion
 
@@ -367,6 +383,7 @@ namespace SmartDeviceApplication3
                 {
                     Graphics g = Graphics.FromImage(Offbmp);
                     g.DrawImage(Back, new Rectangle(50, 88, 138, 39), 50, 88, 138, 39, GraphicsUnit.Pixel, new ImageAttributes());
+                    g.Dispose();
                     AddBadRect(new Rectangle(50, 88, 138, 39));
 
                     BStart = false;
@@ -375,6 +392,7 @@ namespace SmartDeviceApplication3
                 {
                     Graphics g = Graphics.FromImage(Offbmp);
                     g.DrawImage(Back, new Rectangle(50, 166, 138, 39), 50, 166, 138, 39, GraphicsUnit.Pixel, new ImageAttributes());
+                    g.Dispose();
                     AddBadRect(new Rectangle(50, 166, 138, 39));
 
                     BHow = false;
@@ -383,6 +401,7 @@ namespace SmartDeviceApplication3
                 {
                     Graphics g = Graphics.FromImage(Offbmp);
                     g.DrawImage(Back, new Rectangle(50, 242, 138, 39), 50, 242, 138, 39, GraphicsUnit.Pixel, new ImageAttributes());
+                    g.Dispose();
                     AddBadRect(new Rectangle(50, 242, 138, 39));
 
                     BExit = false;
@@ -454,10 +473,19 @@ namespace SmartDeviceApplication3
                 // score.
                 GameLoop.Enabled = true;
                 FirstLoop = true;
-                // ScoreAdd counts one point per cleared tile. It is added here and reset so the
-                // game loop does not count it again.
+                // ScoreAdd counts one point per cleared tile. It is added here, wrapped and drawn
+                // as the game loop does, and reset so the game loop does not count it again.
                 Score += ScoreAdd;
+                if (Score >= 100000000)
+                {
+                    Score -= 100000000;
+                }
+                if (ScoreAdd != 0)
+                {
+                    Scores.Draw(gBack, Score);
+                }
                 ScoreAdd = 0;
+                gBack.Dispose();
                 #endregion
             }
 		}
@@ -509,9 +537,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Row1.Width, Row1.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Rowbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP), Row1, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP);
+                    bg.DrawImage(DraggedBMP, Row1, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
                     
                     #region Process the row.
                     int tileOffset = 0;
@@ -561,9 +593,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Row2.Width, Row2.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Rowbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP), Row2, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP);
+                    bg.DrawImage(DraggedBMP, Row2, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the row.
                     int tileOffset = 0;
@@ -607,9 +643,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Row3.Width, Row3.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Rowbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP), Row3, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP);
+                    bg.DrawImage(DraggedBMP, Row3, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the row.
                     int tileOffset = 0;
@@ -656,9 +696,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Row4.Width, Row4.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Rowbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP), Row4, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP);
+                    bg.DrawImage(DraggedBMP, Row4, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the row.
                     int tileOffset = 0;
@@ -704,9 +748,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Row5.Width, Row5.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Rowbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP), Row5, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragRow(DragBMP.Width, DragBMP.Height, DragX, DragBMP);
+                    bg.DrawImage(DraggedBMP, Row5, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the row.
                     int tileOffset = 0;
@@ -755,9 +803,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Column1.Width, Column1.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Colbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP), Column1, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP);
+                    bg.DrawImage(DraggedBMP, Column1, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the column.
                     int tileOffset = 0;
@@ -807,9 +859,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Column2.Width, Column2.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Colbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP), Column2, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP);
+                    bg.DrawImage(DraggedBMP, Column2, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the column.
                     int tileOffset = 0;
@@ -856,9 +912,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Column3.Width, Column3.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Colbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP), Column3, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP);
+                    bg.DrawImage(DraggedBMP, Column3, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the column.
                     int tileOffset = 0;
@@ -905,9 +965,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Column4.Width, Column4.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Colbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP), Column4, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP);
+                    bg.DrawImage(DraggedBMP, Column4, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the column.
                     int tileOffset = 0;
@@ -954,9 +1018,13 @@ namespace SmartDeviceApplication3
                     Bitmap DragBMP = new Bitmap(Column5.Width, Column5.Height);
                     Graphics DragG = Graphics.FromImage(DragBMP);
                     DragG.DrawImage(Colbmp, 0, 0);
+                    DragG.Dispose();
 
                     Graphics bg = Graphics.FromImage(Offbmp);
-                    bg.DrawImage(Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP), Column5, 0, 0, DragBMP.Width, DragBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    Bitmap DraggedBMP = Minizzles.GraphOperations.DragColumn(DragBMP.Width, DragBMP.Height, DragY, DragBMP);
+                    bg.DrawImage(DraggedBMP, Column5, 0, 0, DraggedBMP.Width, DraggedBMP.Height, GraphicsUnit.Pixel, new ImageAttributes());
+                    bg.Dispose();
+                    DraggedBMP.Dispose();
 
                     #region Process the column.
                     int tileOffset = 0;
@@ -1072,6 +1140,7 @@ namespace SmartDeviceApplication3
                 ScoreAdd = 0;
 
                 Game.Draw(gBack);
+                gBack.Dispose();
                 AddBadRect(new Rectangle(0, 0, 240, 320));
             }
 
@@ -1100,6 +1169,7 @@ namespace SmartDeviceApplication3
 
                 Graphics bg = Graphics.FromImage(Offbmp);
                 Game.Draw(bg);
+                bg.Dispose();
                 AddBadRect(new Rectangle(0, 0, 240, 320));
             }
 
@@ -1146,6 +1216,11 @@ namespace SmartDeviceApplication3
 			g.DrawImage(GameOverBMP, new Rectangle(0, 140, GameOverBMP.Width, GameOverBMP.Height), 0, 0, GameOverBMP.Width, GameOverBMP.Height, GraphicsUnit.Pixel, RecIA);
 			AddBadRect(new Rectangle(0, 140, GameOverBMP.Width, GameOverBMP.Height));
 			DrawNew(BadRect);
+
+			g.Dispose();
+			RecIA.Dispose();
+			whiteBMP.Dispose();
+			GameOverBMP.Dispose();
 
 			Thread.Sleep(500);
 		}
