@@ -54,12 +54,9 @@ namespace Minizzles
 
 
 				
-				// Hard-coded 4 matches Rows; change both together.
-				for (int CoordY = 0; CoordY <= 4; CoordY++)
+				for (int CoordY = 0; CoordY <= Rows; CoordY++)
 				{
-					int Color = 0;
-					
-					Color = rnd.Next(1,9);
+					int Color = rnd.Next(1,9);
 					MinicsArray[CoordX,CoordY] = new Minic(CoordX,CoordY,Color);
 				}
 				// Index 0 is the empty-cell image, 1 to 8 the ball colours, 9 the overlay drawn on
@@ -97,10 +94,6 @@ namespace Minizzles
 			{
 				for (int CoordY = 0; CoordY <= Rows; CoordY++)
 				{
-					ImageAttributes imAtt = new ImageAttributes() ;
-					// imAtt is built but not passed to DrawImage below, so ball images draw
-					// without a colour key.
-					imAtt.SetColorKey(BitColArray[MinicsArray[CoordX,CoordY].Color].GetPixel(1,1),BitColArray[MinicsArray[CoordX,CoordY].Color].GetPixel(1,1));
 					
 
 					
@@ -122,7 +115,6 @@ namespace Minizzles
 					{
 						gx.DrawImage(BitColArray[9],new Rectangle(CoordX * 30 + 45,CoordY * 30 + 135 , 30,30),0,0,30,30,GraphicsUnit.Pixel,imAttEyes) ;
 					}
-					imAtt.Dispose();
 					imAttEyes.Dispose();
 				}
 			}
@@ -274,7 +266,6 @@ namespace Minizzles
 			int[,] ArrayX = new int[3,3];
 			
 			#region Count
-			Count = 0;
 			try
 			{
 				if (minic.Color == TimeMArray[CoordX - 1,CoordY].Color)
@@ -369,7 +360,6 @@ namespace Minizzles
 			if (Left)
 			{
 				Length = Row.Length  - 1;
-				Last = new Minic();
 				// Keeps the displaced element so the shift wraps instead of losing it.
 				Last = Row[0];
 				
@@ -387,7 +377,6 @@ namespace Minizzles
 			if (Right)
 			{
 				Length = Row.Length  - 1;
-				Last = new Minic();
 				Last = Row[Length];
 
 				#region MoveRight
@@ -414,12 +403,10 @@ namespace Minizzles
 		/// </summary>
 		public Minic[] EmptyLift(Minic[] Column)
 		{
-			int EmptyLiftIndex = 0;
-			EmptyLiftIndex = Column.Length -1;
-			int LiftCount = 0;
+			int EmptyLiftIndex = Column.Length -1;
 			// Caps the passes at 12. A segment that is all empty keeps rotating without moving the
 			// index, and this cap ends the loop.
-			LiftCount = 12;
+			int LiftCount = 12;
 	
 			while ((EmptyLiftIndex >= 1) && (LiftCount >= 1))
 			{

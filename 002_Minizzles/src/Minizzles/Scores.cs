@@ -51,8 +51,7 @@ namespace Minizzles
 		/// </summary>
 		public void Draw(Graphics gxOn,int Score)
 		{
-			int ScLength = 0;
-			ScLength = Score.ToString().Length;
+			int ScLength = Score.ToString().Length;
 			int Part = 0;
 			Graphics gx = Graphics.FromImage(this.ScDisplay);
 			for (int i = 1; i <= ScLength; i ++)
@@ -69,8 +68,7 @@ namespace Minizzles
 		/// </summary>
 		public void Initialize()
 		{
-			int ScLength = 0;
-			ScLength = 8;
+			int ScLength = 8;
 			int Part = 0;
 			Graphics gx = Graphics.FromImage(this.ScDisplay);
 			for (int i = 1; i <= ScLength; i ++)

@@ -182,9 +182,6 @@ namespace SmartDeviceApplication3
 			// value.
 			BadRect = new Rectangle(0,0,0,0);
 
-			Loading = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
-			Back = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
-			BackP = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
 			Offbmp = new Bitmap(240,320);
 			Rowbmp = new Bitmap(150,30);
 			Colbmp = new Bitmap(30,150);
@@ -278,15 +275,11 @@ namespace SmartDeviceApplication3
 		/// </summary>
 		private void LogoTimer_Tick(object sender, System.EventArgs e)
 		{
-			//Rows and Columns coords.
-			int x = 0;
-			x = 24;
+			//Logo place and size.
+			int x = 24;
 			int y = 0;
-			y = 0;
-			int width = 0;
-			width = LogoArr[0].Width;
-			int height = 0;
-			height = LogoArr[0].Height;
+			int width = LogoArr[0].Width;
+			int height = LogoArr[0].Height;
 
 			Graphics g = Graphics.FromImage(Offbmp);
 
@@ -546,7 +539,6 @@ namespace SmartDeviceApplication3
 			// back.
 			if(InGame)
 			{
-				ToDel = new int[5,5];	//reset the array
 				ToDel = Game.ArrayX();	//see if there are atleast 3 Minic's that match in line
 			
 				for (int iCol=0; iCol <= Game.Columns ; iCol++)	//If in row or column stored in the 2D array,
@@ -625,8 +617,7 @@ namespace SmartDeviceApplication3
 					LogoTimer.Enabled = false;
 					GameLoop.Enabled = true;
 					MainMenu = false;
-					Graphics bmp;
-					bmp = Graphics.FromImage(Offbmp);
+					Graphics bmp = Graphics.FromImage(Offbmp);
 					bmp.DrawImage(GameBack,0,0);
 					Game.Draw(bmp);	//Draws the Game Board
 					bmp.Dispose();
@@ -659,8 +650,7 @@ namespace SmartDeviceApplication3
 					// the win check below still runs.
 					if(Score >= 300)	//Check if there is enough in Score
 					{
-						Graphics bmp;
-						bmp = Graphics.FromImage(Offbmp);
+						Graphics bmp = Graphics.FromImage(Offbmp);
 						Score -= 300;	//Score charge
 						Lives++;	//A life was given
 
@@ -675,8 +665,7 @@ namespace SmartDeviceApplication3
 					if(Lives > 8)
 					{
 						Bitmap win = GraphOperations.LoadBitmap("WIN.jpg");
-						Graphics g;
-						g = Graphics.FromImage(Offbmp);
+						Graphics g = Graphics.FromImage(Offbmp);
 						g.DrawImage(win,0,0);
 						AddBadRect(new Rectangle(0,0,240,320));
 						DrawNew(BadRect);
@@ -843,8 +832,7 @@ namespace SmartDeviceApplication3
 					else							//If there is no stars,
 					{								//end the game
 						GameOver();
-						Graphics bmp;
-						bmp = Graphics.FromImage(Offbmp);
+						Graphics bmp = Graphics.FromImage(Offbmp);
 						bmp.DrawImage(Back,0,0);
 						bmp.Dispose();
 						AddBadRect(new Rectangle(0,0,240,320));
@@ -914,11 +902,10 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 
-					int distx = 0;
 					// The pixel distance is rounded to whole cells. Math.Round rounds halves to
 					// even: 44 px gives 1.47, so 1 cell; 46 px gives 2 cells; 45 px (1.5) gives 2
 					// cells and 75 px (2.5) also gives 2.
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30,0));	//Round coordinate to 30
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30,0));	//Round coordinate to 30
 
 					//We'll check direction
 
@@ -969,8 +956,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 					//actually the same 
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30,0));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30,0));
 					for(int i = 0; i <= Game.Columns; i++)
 					{
 						OneRow[i] = Game.MinicsArray[i,1];
@@ -1012,8 +998,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 					//actually the same
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
 					for(int i = 0; i <= Game.Columns; i++)
 					{
 						OneRow[i] = Game.MinicsArray[i,2];
@@ -1057,8 +1042,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 					//actually the same
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
 					for(int i = 0; i <= Game.Columns; i++)
 					{
 						OneRow[i] = Game.MinicsArray[i,3];
@@ -1102,8 +1086,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 					//actually the same
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
 					for(int i = 0; i <= Game.Columns; i++)
 					{
 						OneRow[i] = Game.MinicsArray[i,4];
@@ -1151,8 +1134,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
 
 					for(int i = 0; i <= Game.Columns; i++)
 					{
@@ -1197,8 +1179,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
 
 					for(int i = 0; i <= Game.Columns; i++)
 					{
@@ -1243,8 +1224,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
 
 
 					for(int i = 0; i <= Game.Columns; i++)
@@ -1290,8 +1270,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30));
 
 					for(int i = 0; i <= Game.Columns; i++)
 					{
@@ -1336,8 +1315,7 @@ namespace SmartDeviceApplication3
 					bmp2.Dispose();
 					Dragged.Dispose();
 
-					int distx = 0;
-					distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
+					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
 
 					for(int i = 0; i <= Game.Columns; i++)
 					{
@@ -1385,7 +1363,6 @@ namespace SmartDeviceApplication3
 			int x, y;
 			if(FirstLoop == true)
 			{
-				ToDel = new int[5,5];	//reset the array
 				ToDel = Game.ArrayX();	//see if there are atleast 3 Minic's that match in line
 			
 				for (int iCol=0; iCol <= Game.Columns ; iCol++)	//If in row or column stored in the 2D array,
