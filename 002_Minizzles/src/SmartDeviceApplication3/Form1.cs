@@ -332,36 +332,36 @@ namespace SmartDeviceApplication3
 		{
 			if(MainMenu)
 			{
-				Graphics bmp;
+				Graphics gx;
 
 				if(e.X >=56 && e.X <=180 && e.Y>=96 && e.Y <=120)
 				{
 					BStart = true;
-					bmp = Graphics.FromImage(Offbmp);
-					bmp.DrawImage(BackP,new Rectangle(50,88,138,39),50,88,138,39,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Offbmp);
+					gx.DrawImage(BackP,new Rectangle(50,88,138,39),50,88,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					AddBadRect(new Rectangle(50,88,138,39));
 				}
 				if(e.X >=56 && e.X <=180 && e.Y>=180 && e.Y <=200)
 				{
 					BHow = true;
-					bmp = Graphics.FromImage(Offbmp);
-					bmp.DrawImage(BackP,new Rectangle(50,166,138,39),50,166,138,39,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Offbmp);
+					gx.DrawImage(BackP,new Rectangle(50,166,138,39),50,166,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					AddBadRect(new Rectangle(50,166,138,39));
 				}	
 				if(e.X >=56 && e.X <=180 && e.Y>=250 && e.Y <=270)
 				{
 					BExit = true;
-					bmp = Graphics.FromImage(Offbmp);
-					bmp.DrawImage(BackP,new Rectangle(50,242,138,39),50,242,138,39,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Offbmp);
+					gx.DrawImage(BackP,new Rectangle(50,242,138,39),50,242,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					AddBadRect(new Rectangle(50,242,138,39));
 				}
 			}
 			if(InGame)
 			{
-				Graphics bmp;
+				Graphics gx;
 				// Hit tests use strict inequalities, so a tap on a cell border pixel at the edge
 				// of the board selects nothing.
 				if(e.X > Row1.Left && e.X < Row1.Right && e.Y > Row1.Top && e.Y < Row1.Bottom)
@@ -370,82 +370,82 @@ namespace SmartDeviceApplication3
 					TapX = e.X;
 					// Takes a snapshot of the row as it is drawn now. MouseMove slides this
 					// snapshot instead of redrawing the pieces.
-					bmp = Graphics.FromImage(Rowbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row1.Left,Row1.Top,Row1.Width, Row1.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Rowbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row1.Left,Row1.Top,Row1.Width, Row1.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 				if(e.X > Row2.Left && e.X < Row2.Right && e.Y > Row2.Top && e.Y < Row2.Bottom)
 				{
 					InRow2 = true;
 					TapX = e.X;
-					bmp = Graphics.FromImage(Rowbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row2.Left,Row2.Top,Row2.Width, Row2.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Rowbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row2.Left,Row2.Top,Row2.Width, Row2.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 				if(e.X > Row3.Left && e.X < Row3.Right && e.Y > Row3.Top && e.Y < Row3.Bottom)
 				{
 					InRow3 = true;
 					TapX = e.X;
-					bmp = Graphics.FromImage(Rowbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row3.Left,Row3.Top,Row3.Width, Row3.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Rowbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row3.Left,Row3.Top,Row3.Width, Row3.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 				if(e.X > Row4.Left && e.X < Row4.Right && e.Y > Row4.Top && e.Y < Row4.Bottom)
 				{
 					InRow4 = true;
 					TapX = e.X;
-					bmp = Graphics.FromImage(Rowbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row4.Left,Row4.Top,Row4.Width, Row4.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Rowbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row4.Left,Row4.Top,Row4.Width, Row4.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 				if(e.X > Row5.Left && e.X < Row5.Right && e.Y > Row5.Top && e.Y < Row5.Bottom)
 				{
 					InRow5 = true;
 					TapX = e.X;
-					bmp = Graphics.FromImage(Rowbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row5.Left,Row5.Top,Row5.Width, Row5.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Rowbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,150,30),Row5.Left,Row5.Top,Row5.Width, Row5.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 			
 				if(e.X > Column1.Left && e.X < Column1.Right && e.Y > Column1.Top && e.Y < Column1.Bottom)
 				{
 					InColumn1 = true;
 					TapY = e.Y;
-					bmp = Graphics.FromImage(Colbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column1.Left,Column1.Top,Column1.Width, Column1.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Colbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column1.Left,Column1.Top,Column1.Width, Column1.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 				if(e.X > Column2.Left && e.X < Column2.Right && e.Y > Column2.Top && e.Y < Column2.Bottom)
 				{
 					InColumn2 = true;
 					TapY = e.Y;
-					bmp = Graphics.FromImage(Colbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column2.Left,Column2.Top,Column2.Width, Column2.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Colbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column2.Left,Column2.Top,Column2.Width, Column2.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 				if(e.X > Column3.Left && e.X < Column3.Right && e.Y > Column3.Top && e.Y < Column3.Bottom)
 				{
 					InColumn3 = true;
 					TapY = e.Y;
-					bmp = Graphics.FromImage(Colbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column3.Left,Column3.Top,Column3.Width, Column3.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Colbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column3.Left,Column3.Top,Column3.Width, Column3.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 				if(e.X > Column4.Left && e.X < Column4.Right && e.Y > Column4.Top && e.Y < Column4.Bottom)
 				{
 					InColumn4 = true;
 					TapY = e.Y;
-					bmp = Graphics.FromImage(Colbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column4.Left,Column4.Top,Column4.Width, Column4.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Colbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column4.Left,Column4.Top,Column4.Width, Column4.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 				if(e.X > Column5.Left && e.X < Column5.Right && e.Y > Column5.Top && e.Y < Column5.Bottom)
 				{
 					InColumn5 = true;
 					TapY = e.Y;
-					bmp = Graphics.FromImage(Colbmp);
-					bmp.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column5.Left,Column5.Top,Column5.Width, Column5.Height,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Colbmp);
+					gx.DrawImage(Offbmp,new Rectangle(0,0,30,150),Column5.Left,Column5.Top,Column5.Width, Column5.Height,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 				}
 	
 				if(e.X > ExitRect.X && e.X < ExitRect.Right && e.Y > ExitRect.Top && e.Y < ExitRect.Bottom)
@@ -489,13 +489,13 @@ namespace SmartDeviceApplication3
 				Bitmap OldSpectrum = Spectrum;
 				Spectrum = GraphOperations.DragRow(Spectrum.Width, Spectrum.Height, -2, Spectrum);
 				OldSpectrum.Dispose();
-				Graphics bmp = Graphics.FromImage(Offbmp);
+				Graphics gx = Graphics.FromImage(Offbmp);
 				// The bar is cleared across its full width first, so a lost life does not leave
 				// its old 30 pixels on screen.
-				bmp.DrawImage(GameBack, new Rectangle(0,70,240,30), 0,70,240,30, GraphicsUnit.Pixel, new ImageAttributes());
-				bmp.DrawImage(Spectrum, new Rectangle(0,70,Lives*30, 30), 0,0, Lives*30, 30, GraphicsUnit.Pixel, new ImageAttributes());
+				gx.DrawImage(GameBack, new Rectangle(0,70,240,30), 0,70,240,30, GraphicsUnit.Pixel, new ImageAttributes());
+				gx.DrawImage(Spectrum, new Rectangle(0,70,Lives*30, 30), 0,0, Lives*30, 30, GraphicsUnit.Pixel, new ImageAttributes());
 				AddBadRect(new Rectangle(0,70,Lives*30, 30));
-				bmp.Dispose();
+				gx.Dispose();
 			}
 			//see DrawNew(Rectangle NewRect)
 			DrawNew(BadRect);
@@ -506,29 +506,29 @@ namespace SmartDeviceApplication3
 		{
 			if(MainMenu)
 			{
-				Graphics bmp;
+				Graphics gx;
 				
 				if(BStart == true)
 				{
-					bmp = Graphics.FromImage(Offbmp);
-					bmp.DrawImage(Back,new Rectangle(50,88,138,39),50,88,138,39,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Offbmp);
+					gx.DrawImage(Back,new Rectangle(50,88,138,39),50,88,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					AddBadRect(new Rectangle(50,88,138,39));
 					BStart = false;
 				}
 				if(BHow == true)
 				{
-					bmp = Graphics.FromImage(Offbmp);
-					bmp.DrawImage(Back,new Rectangle(50,166,138,39),50,166,138,39,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Offbmp);
+					gx.DrawImage(Back,new Rectangle(50,166,138,39),50,166,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					AddBadRect(new Rectangle(50,166,138,39));
 					BHow = false;
 				}
 				if(BExit == true)
 				{
-					bmp = Graphics.FromImage(Offbmp);
-					bmp.DrawImage(Back,new Rectangle(50,242,138,39),50,242,138,39,GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					gx = Graphics.FromImage(Offbmp);
+					gx.DrawImage(Back,new Rectangle(50,242,138,39),50,242,138,39,GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					AddBadRect(new Rectangle(50,242,138,39));
 					BExit = false;
 				}
@@ -562,8 +562,8 @@ namespace SmartDeviceApplication3
 				OneRow.Initialize();	//reset OneRow array
 				Game.TimeMArray = (Minic[,]) Game.MinicsArray.Clone(); //Copy back
 
-				Graphics bmp = Graphics.FromImage(Offbmp);
-				Game.Draw(bmp);
+				Graphics gx = Graphics.FromImage(Offbmp);
+				Game.Draw(gx);
 
 				// The whole screen is marked dirty because a drag may have left a shifted strip
 				// anywhere on the board.
@@ -598,9 +598,9 @@ namespace SmartDeviceApplication3
 				if(Score >= 100000000)
 					Score -= 100000000;
 				if(ScoreAdd != 0)
-					Scores.Draw(bmp, Score);
+					Scores.Draw(gx, Score);
 				ScoreAdd = 0;
-				bmp.Dispose();
+				gx.Dispose();
 			}	
 		}
 	
@@ -617,10 +617,10 @@ namespace SmartDeviceApplication3
 					LogoTimer.Enabled = false;
 					GameLoop.Enabled = true;
 					MainMenu = false;
-					Graphics bmp = Graphics.FromImage(Offbmp);
-					bmp.DrawImage(GameBack,0,0);
-					Game.Draw(bmp);	//Draws the Game Board
-					bmp.Dispose();
+					Graphics gx = Graphics.FromImage(Offbmp);
+					gx.DrawImage(GameBack,0,0);
+					Game.Draw(gx);	//Draws the Game Board
+					gx.Dispose();
 					AddBadRect(new Rectangle(0,0,240,320));
 					InGame = true;
 				}
@@ -650,15 +650,15 @@ namespace SmartDeviceApplication3
 					// the win check below still runs.
 					if(Score >= 300)	//Check if there is enough in Score
 					{
-						Graphics bmp = Graphics.FromImage(Offbmp);
+						Graphics gx = Graphics.FromImage(Offbmp);
 						Score -= 300;	//Score charge
 						Lives++;	//A life was given
 
-						bmp.DrawImage(GameBack, 0,0);
+						gx.DrawImage(GameBack, 0,0);
 						Scores.Initialize();
-						Scores.Draw(bmp, Score);
-						Game.Draw(bmp);				//Draws the Game Board
-						bmp.Dispose();
+						Scores.Draw(gx, Score);
+						Game.Draw(gx);				//Draws the Game Board
+						gx.Dispose();
 					}
 					// A ninth life wins the game. The 300 just charged is added back before the
 					// top-score dialog.
@@ -713,7 +713,7 @@ namespace SmartDeviceApplication3
 						Bitmap b1 = GraphOperations.LoadBitmap("Nuke1.jpg");
 						Bitmap b2 = GraphOperations.LoadBitmap("Nuke2.jpg");
 
-						Graphics bmp = Graphics.FromImage(Offbmp);
+						Graphics gx = Graphics.FromImage(Offbmp);
 			
 						// Fon keeps the screen as it was before the animation. Each frame is drawn
 						// over this copy, so the previous, smaller frame never shows through.
@@ -725,100 +725,100 @@ namespace SmartDeviceApplication3
 						// used for Nuke2.jpg.
 						PixAttr.SetColorKey(b1.GetPixel(1,1),b1.GetPixel(1,1));
 
-						bmp.DrawImage(Fon, 0,0);
+						gx.DrawImage(Fon, 0,0);
 						// Eleven frames alternate between the two images. Each is 10 pixels wider
 						// and taller than the last and centred on (120,210), from 30x30 up to
 						// 140x140, with 40 ms between frames.
-						bmp.DrawImage(b2, new Rectangle(105,195,30,30), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(b2, new Rectangle(105,195,30,30), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(105,195,30,30));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b1, new Rectangle(100,190,40,40), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b1, new Rectangle(100,190,40,40), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(100,190,40,40));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b2, new Rectangle(95,185,50,50), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b2, new Rectangle(95,185,50,50), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(95,185,50,50));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b1, new Rectangle(90,180,60,60), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b1, new Rectangle(90,180,60,60), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(90,180,60,60));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b2, new Rectangle(85,175,70,70), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b2, new Rectangle(85,175,70,70), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(85,175,70,70));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b1, new Rectangle(80,170,80,80), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b1, new Rectangle(80,170,80,80), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(80,170,80,80));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b2, new Rectangle(75,165,90,90), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b2, new Rectangle(75,165,90,90), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(75,165,90,90));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b1, new Rectangle(70,160,100,100), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b1, new Rectangle(70,160,100,100), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(70,160,100,100));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b2, new Rectangle(65,155,110,110), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b2, new Rectangle(65,155,110,110), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(65,155,110,110));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b1, new Rectangle(60,150,120,120), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b1, new Rectangle(60,150,120,120), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(60,150,120,120));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b2, new Rectangle(55,145,130,130), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b2, new Rectangle(55,145,130,130), 0,0,b2.Width,b2.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(55,145,130,130));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
-						bmp.DrawImage(b1, new Rectangle(50,140,140,140), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
+						gx.DrawImage(Fon, 0,0);
+						gx.DrawImage(b1, new Rectangle(50,140,140,140), 0,0,b1.Width,b1.Height,GraphicsUnit.Pixel, PixAttr);
 						AddBadRect(new Rectangle(50,140,140,140));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
 						System.Threading.Thread.Sleep(40);
 
-						bmp.DrawImage(Fon, 0,0);
+						gx.DrawImage(Fon, 0,0);
 
 						// The new board replaces the old one completely. Score and remaining lives
 						// are kept.
 						Game = new GameBoard();
 
-						Game.Draw(bmp);	//Draws the Game Board
+						Game.Draw(gx);	//Draws the Game Board
 						AddBadRect(new Rectangle(0,0,240,320));
 						DrawNew(BadRect);
 						BadRect = new Rectangle(0,0,0,0);
@@ -827,14 +827,14 @@ namespace SmartDeviceApplication3
 						PixAttr.Dispose();
 						g.Dispose();
 						Fon.Dispose();
-						bmp.Dispose();
+						gx.Dispose();
 					}
 					else							//If there is no stars,
 					{								//end the game
 						GameOver();
-						Graphics bmp = Graphics.FromImage(Offbmp);
-						bmp.DrawImage(Back,0,0);
-						bmp.Dispose();
+						Graphics gx = Graphics.FromImage(Offbmp);
+						gx.DrawImage(Back,0,0);
+						gx.Dispose();
 						AddBadRect(new Rectangle(0,0,240,320));
 
 						GameLoop.Enabled = false;
@@ -891,15 +891,15 @@ namespace SmartDeviceApplication3
 					DragX = TapX - e.X;	//Movement distance
 					// The snapshot is copied first because DragRow returns the row shifted by
 					// DragX pixels for drawing only.
-					Bitmap bmp2 = new Bitmap(Row1.Width,Row1.Height);	//Minics row with Highlighted color
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Rowbmp,0,0);
+					Bitmap Strip = new Bitmap(Row1.Width,Row1.Height);	//Minics row with Highlighted color
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
-					g.DrawImage(Dragged, Row1, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragRow(Strip.Width, Strip.Height, DragX, Strip);
+					g.DrawImage(Dragged, Row1, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 
 					// The pixel distance is rounded to whole cells. Math.Round rounds halves to
@@ -945,15 +945,15 @@ namespace SmartDeviceApplication3
 				if(InRow2)
 				{
 					DragX = TapX - e.X;
-					Bitmap bmp2 = new Bitmap(Row2.Width,Row2.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Rowbmp,0,0);
+					Bitmap Strip = new Bitmap(Row2.Width,Row2.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
-					g.DrawImage(Dragged, Row2, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragRow(Strip.Width, Strip.Height, DragX, Strip);
+					g.DrawImage(Dragged, Row2, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 					//actually the same 
 					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30,0));
@@ -987,15 +987,15 @@ namespace SmartDeviceApplication3
 				if(InRow3)
 				{
 					DragX = TapX - e.X;
-					Bitmap bmp2 = new Bitmap(Row3.Width,Row3.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Rowbmp,0,0);
+					Bitmap Strip = new Bitmap(Row3.Width,Row3.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
-					g.DrawImage(Dragged, Row3, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragRow(Strip.Width, Strip.Height, DragX, Strip);
+					g.DrawImage(Dragged, Row3, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 					//actually the same
 					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
@@ -1031,15 +1031,15 @@ namespace SmartDeviceApplication3
 				if(InRow4)
 				{
 					DragX = TapX - e.X;
-					Bitmap bmp2 = new Bitmap(Row4.Width,Row4.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Rowbmp,0,0);
+					Bitmap Strip = new Bitmap(Row4.Width,Row4.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
-					g.DrawImage(Dragged, Row4, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragRow(Strip.Width, Strip.Height, DragX, Strip);
+					g.DrawImage(Dragged, Row4, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 					//actually the same
 					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
@@ -1075,15 +1075,15 @@ namespace SmartDeviceApplication3
 				if(InRow5)
 				{
 					DragX = TapX - e.X;
-					Bitmap bmp2 = new Bitmap(Row5.Width,Row5.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Rowbmp,0,0);
+					Bitmap Strip = new Bitmap(Row5.Width,Row5.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Rowbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragRow(bmp2.Width, bmp2.Height, DragX, bmp2);
-					g.DrawImage(Dragged, Row5, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragRow(Strip.Width, Strip.Height, DragX, Strip);
+					g.DrawImage(Dragged, Row5, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 					//actually the same
 					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragX)/30));
@@ -1123,35 +1123,35 @@ namespace SmartDeviceApplication3
 				if(InColumn1)				//Column 1
 				{
 					DragY = TapY - e.Y;
-					Bitmap bmp2 = new Bitmap(Column1.Width,Column1.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Colbmp,0,0);
+					Bitmap Strip = new Bitmap(Column1.Width,Column1.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
-					g.DrawImage(Dragged, Column1, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragColumn(Strip.Width, Strip.Height, DragY, Strip);
+					g.DrawImage(Dragged, Column1, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 
-					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
+					int disty = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
 
 					for(int i = 0; i <= Game.Columns; i++)
 					{
 						OneRow[i] = Game.MinicsArray[0,i];		//1st make OneRow what we want it to be
 					}
 
-					if(distx > 0)
+					if(disty > 0)
 					{
-						for(int i = 1; i <= distx; i++)
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, false, true);
 						}
 					}
-					if(distx < 0)
+					if(disty < 0)
 					{
-						distx *= -1;
-						for(int i = 1; i <= distx; i++)
+						disty *= -1;
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, true, false);
 						}
@@ -1168,35 +1168,35 @@ namespace SmartDeviceApplication3
 				if(InColumn2)				//Column 2
 				{
 					DragY = TapY - e.Y;
-					Bitmap bmp2 = new Bitmap(Column2.Width,Column2.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Colbmp,0,0);
+					Bitmap Strip = new Bitmap(Column2.Width,Column2.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
-					g.DrawImage(Dragged, Column2, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragColumn(Strip.Width, Strip.Height, DragY, Strip);
+					g.DrawImage(Dragged, Column2, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 
-					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
+					int disty = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
 
 					for(int i = 0; i <= Game.Columns; i++)
 					{
 						OneRow[i] = Game.MinicsArray[1,i];
 					}
 
-					if(distx > 0)
+					if(disty > 0)
 					{
-						for(int i = 1; i <= distx; i++)
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, false, true);
 						}
 					}
-					if(distx < 0)
+					if(disty < 0)
 					{
-						distx *= -1;
-						for(int i = 1; i <= distx; i++)
+						disty *= -1;
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, true, false);
 						}
@@ -1213,18 +1213,18 @@ namespace SmartDeviceApplication3
 				if(InColumn3)				//Column 3
 				{
 					DragY = TapY - e.Y;
-					Bitmap bmp2 = new Bitmap(Column3.Width,Column3.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Colbmp,0,0);
+					Bitmap Strip = new Bitmap(Column3.Width,Column3.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
-					g.DrawImage(Dragged, Column3, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragColumn(Strip.Width, Strip.Height, DragY, Strip);
+					g.DrawImage(Dragged, Column3, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 
-					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
+					int disty = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
 
 
 					for(int i = 0; i <= Game.Columns; i++)
@@ -1232,17 +1232,17 @@ namespace SmartDeviceApplication3
 						OneRow[i] = Game.MinicsArray[2,i];
 					}
 
-					if(distx > 0)
+					if(disty > 0)
 					{
-						for(int i = 1; i <= distx; i++)
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, false, true);
 						}
 					}
-					if(distx < 0)
+					if(disty < 0)
 					{
-						distx *= -1;
-						for(int i = 1; i <= distx; i++)
+						disty *= -1;
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, true, false);
 						}
@@ -1259,35 +1259,35 @@ namespace SmartDeviceApplication3
 				if(InColumn4)				//Column 4
 				{
 					DragY = TapY - e.Y;
-					Bitmap bmp2 = new Bitmap(Column4.Width,Column4.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Colbmp,0,0);
+					Bitmap Strip = new Bitmap(Column4.Width,Column4.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
-					g.DrawImage(Dragged, Column4, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragColumn(Strip.Width, Strip.Height, DragY, Strip);
+					g.DrawImage(Dragged, Column4, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 
-					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30));
+					int disty = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30));
 
 					for(int i = 0; i <= Game.Columns; i++)
 					{
 						OneRow[i] = Game.MinicsArray[3,i];
 					}
 
-					if(distx > 0)
+					if(disty > 0)
 					{
-						for(int i = 1; i <= distx; i++)
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, false, true);
 						}
 					}
-					if(distx < 0)
+					if(disty < 0)
 					{
-						distx *= -1;
-						for(int i = 1; i <= distx; i++)
+						disty *= -1;
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, true, false);
 						}
@@ -1304,35 +1304,35 @@ namespace SmartDeviceApplication3
 				if(InColumn5)				//Column 5
 				{
 					DragY = TapY - e.Y;
-					Bitmap bmp2 = new Bitmap(Column5.Width,Column5.Height);
-					Graphics bmp = Graphics.FromImage(bmp2);
-					bmp.DrawImage(Colbmp,0,0);
+					Bitmap Strip = new Bitmap(Column5.Width,Column5.Height);
+					Graphics gx = Graphics.FromImage(Strip);
+					gx.DrawImage(Colbmp,0,0);
 					Graphics g = Graphics.FromImage(Offbmp);
-					Bitmap Dragged = GraphOperations.DragColumn(bmp2.Width, bmp2.Height, DragY, bmp2);
-					g.DrawImage(Dragged, Column5, 0,0, bmp2.Width, bmp2.Height, GraphicsUnit.Pixel, new ImageAttributes());
-					bmp.Dispose();
+					Bitmap Dragged = GraphOperations.DragColumn(Strip.Width, Strip.Height, DragY, Strip);
+					g.DrawImage(Dragged, Column5, 0,0, Strip.Width, Strip.Height, GraphicsUnit.Pixel, new ImageAttributes());
+					gx.Dispose();
 					g.Dispose();
-					bmp2.Dispose();
+					Strip.Dispose();
 					Dragged.Dispose();
 
-					int distx = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
+					int disty = Convert.ToInt32(Math.Round(Convert.ToDouble(DragY)/30,0));
 
 					for(int i = 0; i <= Game.Columns; i++)
 					{
 						OneRow[i] = Game.MinicsArray[4,i];
 					}
 
-					if(distx > 0)
+					if(disty > 0)
 					{
-						for(int i = 1; i <= distx; i++)
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, false, true);
 						}
 					}
-					if(distx < 0)
+					if(disty < 0)
 					{
-						distx *= -1;
-						for(int i = 1; i <= distx; i++)
+						disty *= -1;
+						for(int i = 1; i <= disty; i++)
 						{
 							OneRow = Game.DragRowOnce(OneRow, true, false);
 						}
@@ -1399,7 +1399,7 @@ namespace SmartDeviceApplication3
 					}
 				}
 
-				Graphics bmp = Graphics.FromImage(Offbmp);
+				Graphics gx = Graphics.FromImage(Offbmp);
 			//increment scores every loop
 				Score += ScoreAdd;
 				// Keeps the score below 100,000,000 so it fits the score display. For example,
@@ -1408,11 +1408,11 @@ namespace SmartDeviceApplication3
 					Score -= 100000000;
 				// The score digits are redrawn only when points were added on this tick.
 				if(ScoreAdd != 0)
-					Scores.Draw(bmp, Score);
+					Scores.Draw(gx, Score);
 				ScoreAdd = 0;
 
-				Game.Draw(bmp);
-				bmp.Dispose();
+				Game.Draw(gx);
+				gx.Dispose();
 
 				AddBadRect(new Rectangle(0,0,240,320));
 			}
@@ -1437,9 +1437,9 @@ namespace SmartDeviceApplication3
 						}
 					}
 				}
-				Graphics bmp = Graphics.FromImage(Offbmp);
-				Game.Draw(bmp);	//Draws the Game Board
-				bmp.Dispose();
+				Graphics gx = Graphics.FromImage(Offbmp);
+				Game.Draw(gx);	//Draws the Game Board
+				gx.Dispose();
 
 				AddBadRect(new Rectangle(0,0,240,320));
 			}
@@ -1459,10 +1459,10 @@ namespace SmartDeviceApplication3
 			// The blank 240x1 bitmap is drawn over each screen row in turn to erase it.
 			Bitmap OneLine = new Bitmap(240,1);
 
-			Graphics bmp = Graphics.FromImage(Offbmp);
+			Graphics gx = Graphics.FromImage(Offbmp);
 			ImageAttributes PixAttr = new ImageAttributes();
 			PixAttr.SetColorKey(GO.GetPixel(1,1),GO.GetPixel(1,1));
-			bmp.DrawImage(GO, new Rectangle(0,140,GO.Width,GO.Height), 0,0,GO.Width,GO.Height,GraphicsUnit.Pixel, PixAttr);
+			gx.DrawImage(GO, new Rectangle(0,140,GO.Width,GO.Height), 0,0,GO.Width,GO.Height,GraphicsUnit.Pixel, PixAttr);
 			AddBadRect(new Rectangle(0,140,GO.Width,GO.Height));
 			DrawNew(BadRect);
 
@@ -1470,16 +1470,16 @@ namespace SmartDeviceApplication3
 			// the 320-pixel screen.
 			for(int i = 0; i <= 320; i++)	//1 Pixel row animation
 			{
-				bmp.DrawImage(OneLine, new Rectangle(0,i,240,1), 0,0,240,1,GraphicsUnit.Pixel, new ImageAttributes());	//Erase
-				bmp.DrawImage(GO, new Rectangle(0,140,GO.Width,GO.Height), 0,0,GO.Width,GO.Height,GraphicsUnit.Pixel, PixAttr);	//Redraw "GAME OVER"
+				gx.DrawImage(OneLine, new Rectangle(0,i,240,1), 0,0,240,1,GraphicsUnit.Pixel, new ImageAttributes());	//Erase
+				gx.DrawImage(GO, new Rectangle(0,140,GO.Width,GO.Height), 0,0,GO.Width,GO.Height,GraphicsUnit.Pixel, PixAttr);	//Redraw "GAME OVER"
 				AddBadRect(new Rectangle(0,140,GO.Width,GO.Height));	//Invalidation
 				AddBadRect(new Rectangle(0,i,240,1));
 				DrawNew(BadRect);
 			}
-			bmp.DrawImage(GO, new Rectangle(0,140,GO.Width,GO.Height), 0,0,GO.Width,GO.Height,GraphicsUnit.Pixel, PixAttr);	//Make sure
+			gx.DrawImage(GO, new Rectangle(0,140,GO.Width,GO.Height), 0,0,GO.Width,GO.Height,GraphicsUnit.Pixel, PixAttr);	//Make sure
 			AddBadRect(new Rectangle(0,140,GO.Width,GO.Height));
 			DrawNew(BadRect);
-			bmp.Dispose();
+			gx.Dispose();
 			PixAttr.Dispose();
 			OneLine.Dispose();
 			GO.Dispose();
