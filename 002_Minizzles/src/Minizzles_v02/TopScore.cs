@@ -46,14 +46,14 @@ namespace Minizzles_v02
 			}
 			base.Dispose( disposing );
 		}
-		private System.Windows.Forms.TextBox textBox1;
+		private System.Windows.Forms.TextBox ScoreFontBox;
 
 		private void InitializeComponent()
 		{
 			this.TopInputPanel = new Microsoft.WindowsCE.Forms.InputPanel();
 			this.EnterNameBox = new System.Windows.Forms.TextBox();
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
-			this.textBox1 = new System.Windows.Forms.TextBox();
+			this.ScoreFontBox = new System.Windows.Forms.TextBox();
 			// 
 			// EnterNameBox
 			// 
@@ -66,19 +66,19 @@ namespace Minizzles_v02
 			this.EnterNameBox.Size = new System.Drawing.Size(205, 29);
 			this.EnterNameBox.Text = "Anonimous";
 			// 
-			// textBox1
+			// ScoreFontBox
 			// 
-			this.textBox1.Font = new System.Drawing.Font("Arial", 20.25F, System.Drawing.FontStyle.Bold);
-			this.textBox1.ForeColor = System.Drawing.Color.Orange;
-			this.textBox1.Location = new System.Drawing.Point(16, 184);
-			this.textBox1.Size = new System.Drawing.Size(168, 39);
-			this.textBox1.Text = "1234567890";
-			this.textBox1.Visible = false;
+			this.ScoreFontBox.Font = new System.Drawing.Font("Arial", 20.25F, System.Drawing.FontStyle.Bold);
+			this.ScoreFontBox.ForeColor = System.Drawing.Color.Orange;
+			this.ScoreFontBox.Location = new System.Drawing.Point(16, 184);
+			this.ScoreFontBox.Size = new System.Drawing.Size(168, 39);
+			this.ScoreFontBox.Text = "1234567890";
+			this.ScoreFontBox.Visible = false;
 			// 
 			// TopScore
 			// 
 			this.ClientSize = new System.Drawing.Size(240, 296);
-			this.Controls.Add(this.textBox1);
+			this.Controls.Add(this.ScoreFontBox);
 			this.Controls.Add(this.EnterNameBox);
 			this.MaximizeBox = false;
 			this.Menu = this.mainMenu1;
@@ -97,7 +97,7 @@ namespace Minizzles_v02
 			TSbmp = GraphOperations.LoadBitmap("TopScoreList.jpg");
 			Graphics gx = Graphics.FromImage(Offbmp);
 			gx.DrawImage(ENbmp,0,0);
-			Font DispFont = textBox1.Font;
+			Font DispFont = ScoreFontBox.Font;
 			Brush mBrush = new SolidBrush(Color.Orange);
 			gx.DrawString(this.NewTopScore.ToString(),DispFont,mBrush,92,40);
 			gx.Dispose();
